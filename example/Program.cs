@@ -1,0 +1,100 @@
+// The start: does Unity's part for the game in src/. It registers scenes 0, 2 and 3 (built in code), loads
+// scene 0 and reads commands, one a line, until quit, Application.Quit or the end of input (see README).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string data = "save";
+        bool mobile = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+            else if (args[i] == "--mobile") mobile = true;
+        }
+        Start(data, mobile);
+        string line;
+        while (!Engine.Quitting && (line = Console.ReadLine()) != null)
+        {
+            if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+            if (line.Trim() == "quit") break;
+            Console.Write(Execute(line));
+        }
+        return 0;
+    }
+
+    /// <summary>Sets the data folder, registers the scenes and opens scene 0.</summary>
+    public static void Start(string dataDir, bool mobile)
+    {
+        Directory.CreateDirectory(dataDir);
+        Application.persistentDataPath = Path.GetFullPath(dataDir);
+        Engine.Quitting = false;
+        Time.timeScale = 1;
+        Scenes.Register(mobile);
+        Engine.Load(0);
+    }
+
+    public static string Execute(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        float Number(int i, float fallback) => words.Length > i ? float.Parse(words[i], CultureInfo.InvariantCulture) : fallback;
+        switch (words[0])
+        {
+            case "wait":
+                Engine.Run(Number(1, 1));
+                return "";
+            case "key":
+                var keys = words.Length > 1 ? words[1].Split('+') : new string[0];
+                if (keys.Length == 0 || keys.Any(k => !Enum.TryParse<KeyCode>(k, out _))) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
+                foreach (var k in keys) Engine.SetKey(Enum.Parse<KeyCode>(k), true);
+                Engine.Frame();
+                Engine.Run(Number(2, 0));
+                foreach (var k in keys) Engine.SetKey(Enum.Parse<KeyCode>(k), false);
+                return "";
+            case "click" when words.Length > 1:
+                var button = Engine.FindActive<Button>(words[1]);
+                if (button == null) return $"no active button {words[1]}\n";
+                Engine.Click(button, Number(2, 0));
+                return "";
+            case "rightclick":
+                Engine.SetMouse(1, true);
+                Engine.Frame();
+                Engine.SetMouse(1, false);
+                Engine.Frame();
+                return "";
+            case "type" when words.Length > 1:
+                string text = string.Join(" ", words.Skip(2));
+                var tmp = Engine.FindActive<TMP_InputField>(words[1]);
+                var field = Engine.FindActive<InputField>(words[1]);
+                if (tmp != null) tmp.text = text;
+                else if (field != null) field.text = text;
+                else return $"no active field {words[1]}\n";
+                return "";
+            case "pointer" when words.Length > 2:
+                var target = Engine.FindActive<Transform>(words[1]);
+                if (target == null) return $"no active object {words[1]}\n";
+                var data = new PointerEventData { position = words.Length > 4 ? new Vector2(Number(3, 0), Number(4, 0)) : (Vector2)target.position };
+                Engine.Guard(target, "pointer " + words[2], () =>
+                {
+                    if (words[2] == "down") target.GetComponent<IPointerDownHandler>()?.OnPointerDown(data);
+                    else if (words[2] == "drag") target.GetComponent<IDragHandler>()?.OnDrag(data);
+                    else if (words[2] == "up") target.GetComponent<IPointerUpHandler>()?.OnPointerUp(data);
+                });
+                Engine.Frame();
+                return "";
+            case "show":
+                return words.Length > 1 ? TextView.Describe(words[1]) : TextView.Render();
+            default:
+                return "commands: wait S | key KEY[+KEY] [S] | click BUTTON [S] | rightclick | type FIELD TEXT | pointer OBJECT down|drag|up [X Y] | show [OBJECT] | quit\n";
+        }
+    }
+}
