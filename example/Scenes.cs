@@ -165,7 +165,9 @@ static class Scenes
         }
         var mouseSlot = Obj("MouseSlot", hotbar.transform);
         mouseSlot.Add<Image>();
-        Text("Number", Obj("Count", mouseSlot.transform).transform, "");
+        var mouseCount = Obj("Count", mouseSlot.transform);
+        Text("Number", mouseCount.transform, "");
+        mouseCount.SetActive(false);
         inv.bp = bp; inv.hi = hi; inv.ir = ir;
         inv._itemsRoot = itemsRoot;
         inv._slotsRoot = hotbar;

@@ -20,11 +20,13 @@ namespace UnityEngine.UI
     public class Graphic : Component
     {
         public Color color = Color.white;
+        internal override string Describe() => $"color {color}";
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
+        internal override string Describe() => $"{sprite?.name} color {color}";
     }
 
     public struct ColorBlock
@@ -35,6 +37,7 @@ namespace UnityEngine.UI
     public class Selectable : Component
     {
         public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white };
+        internal override string Describe() => $"normal {colors.normalColor}";
     }
 
     public class Button : Selectable
@@ -46,6 +49,7 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
+        internal override string Describe() => $"\"{text}\"";
     }
 }
 
@@ -54,6 +58,7 @@ namespace TMPro
     public class TMP_Text : Graphic
     {
         public string text = "";
+        internal override string Describe() => $"\"{text}\" color {color}";
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -62,6 +67,7 @@ namespace TMPro
     {
         public string text = "";
         public Graphic placeholder;
+        internal override string Describe() => $"\"{text}\"";
     }
 }
 

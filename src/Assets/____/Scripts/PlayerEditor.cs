@@ -232,8 +232,11 @@ public class PlayerEditor : MonoBehaviour
 
     public void newCharacter(int game)
     {
-        PlayerLookData data = SaveSystem.LoadPlayerLook(4);
-        _colors = data._colors;
+        if (File.Exists(Application.persistentDataPath + "/PlayerLook4/playerLookData"))
+        {
+            PlayerLookData data = SaveSystem.LoadPlayerLook(4);
+            _colors = data._colors;
+        }
         SaveSystem.SavePlayerLook(this, game);
         LoadLook();
     }
