@@ -9,7 +9,7 @@ using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
-static class Build
+public static class Build
 {
     public const int GroundLayer = 8, PlayerLayer = 9;
     public static readonly string[] Parts = { "Head", "Eye", "Ear", "Hat", "EyeLid", "EyeBrow", "LeftArm", "RightArm", "Body", "LeftLeg", "RightLeg", "LeftFoot", "RightFoot" };

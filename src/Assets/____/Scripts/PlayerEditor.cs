@@ -330,11 +330,11 @@ public class PlayerEditor : MonoBehaviour
 
         if (_colors[part] != "FFFFFF")
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = _colors[part];
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + _colors[part];
         }
         else
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
     }
 
@@ -352,11 +352,11 @@ public class PlayerEditor : MonoBehaviour
 
         if (_colors[part + _headParts.Count] != "FFFFFF")
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = _colors[part + _headParts.Count];
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + _colors[part + _headParts.Count];
         }
         else
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         
         Clear();
@@ -374,11 +374,11 @@ public class PlayerEditor : MonoBehaviour
 
         if (_colors[part + _headParts.Count + _arms.Count] != "FFFFFF")
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = _colors[part + _headParts.Count + _arms.Count];
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + _colors[part + _headParts.Count + _arms.Count];
         }
         else
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         
         Clear();
@@ -396,11 +396,11 @@ public class PlayerEditor : MonoBehaviour
 
         if (_colors[part + _headParts.Count + _arms.Count + _bodyParts.Count] != "FFFFFF")
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = _colors[part + _headParts.Count + _arms.Count + _bodyParts.Count];
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + _colors[part + _headParts.Count + _arms.Count + _bodyParts.Count];
         }
         else
         {
-            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         
         Clear();
@@ -482,7 +482,7 @@ public class PlayerEditor : MonoBehaviour
         _buttons.SetActive(false);
         _saveButton.SetActive(true);
         _colorPicker.SetActive(true);
-        _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+        _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         if (parts > 1)
         {
             _playerPartButtons[parts - 2].SetActive(false);
