@@ -158,7 +158,7 @@ public static class Build
     public static void ParallaxLayers(Transform parent)
     {
         Obj("Mountains", parent, 0, -4).Sprite(new Sprite("Mountains", 40, 3), -30).gameObject.Add<Parallax>(p => { p._parallaxEffectX = 0.8f; p._parallaxEffectY = 0.9f; });
-        Obj("Hills", parent, 0, -6).Sprite(new Sprite("Hills", 40, 2), -25).gameObject.Add<Parallax>(p => { p._parallaxEffectX = 0.5f; p._parallaxEffectY = 0.7f; });
+        Obj("Hills", parent, 0, -6).Sprite(new Sprite("Hills", 20, 2), -25).gameObject.Add<Parallax>(p => { p._parallaxEffectX = 0.5f; p._parallaxEffectY = 0.7f; });
     }
 
     /// <summary>The character editor's UI: the open button, the group buttons, the four part panels, the

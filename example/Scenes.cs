@@ -175,6 +175,7 @@ static class Scenes
         var g = World(false, pa, hi, inv);
         var joystick = Obj("Joystick", null, 200, 200).Add<Joystick>();
         var jump = Obj("JumpButton", null, 1700, 200).Add<ButtonDown>();
+        foreach (var control in new Component[] { joystick, jump }) control.gameObject.Add<Image>(i => i.sprite = new Sprite(control.name));
         var pm = player.Add<PlayerMovement>(m =>
         {
             m.bh = Obj("ButtonHandler").Add<ButtonHandler>();

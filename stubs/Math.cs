@@ -91,20 +91,15 @@ namespace UnityEngine
         static float Fade(float t) => t * t * t * (t * (t * 6 - 15) + 10);
         static float Lerp(float a, float b, float t) => a + (b - a) * t;
 
-        static float Grad(int hash, float x, float y)
+        // Eight unit gradients between the axes, so no lattice row is flat along x or y.
+        static readonly float[] gx = new float[8], gy = new float[8];
+
+        static Mathf()
         {
-            switch (hash & 7)
-            {
-                case 0: return x + y;
-                case 1: return -x + y;
-                case 2: return x - y;
-                case 3: return -x - y;
-                case 4: return x;
-                case 5: return -x;
-                case 6: return y;
-                default: return -y;
-            }
+            for (int i = 0; i < 8; i++) { gx[i] = MathF.Cos((2 * i + 1) * MathF.PI / 8); gy[i] = MathF.Sin((2 * i + 1) * MathF.PI / 8); }
         }
+
+        static float Grad(int hash, float x, float y) => gx[hash & 7] * x + gy[hash & 7] * y;
 
         public static float PerlinNoise(float x, float y)
         {

@@ -24,6 +24,24 @@ public abstract class SceneTest : IDisposable
 
     protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    /// <summary>From the main menu: names a new game in the slot and plays it.</summary>
+    protected static void Play(int slot = 1)
+    {
+        Run("click Start", "click Slot" + slot, "click Create", "type NameField Game" + slot, "click Save", "click Slot" + slot, "click Play", "wait 2");
+        Assert.Equal(3, Engine.Scene);
+    }
+
+    protected static Chunk ChunkAt(int x, int y, string root = "ChunkRoot")
+        => GameObject.FindGameObjectWithTag(root).transform.Cast<Transform>().Select(t => t.GetComponent<Chunk>())
+            .FirstOrDefault(c => x >= c._position.x && x < c._position.x + 16 && y >= c._position.y && y < c._position.y + 16);
+
+    /// <summary>The tile's name at a world cell of the loaded foreground chunks, "" for none.</summary>
+    protected static string TileAt(int x, int y)
+    {
+        var chunk = ChunkAt(x, y);
+        return chunk._chunk.GetTile(new Vector3Int(x - chunk._position.x, y - chunk._position.y, 0))?.name ?? "";
+    }
+
     public void Dispose()
     {
         Directory.Delete(Data, true);
