@@ -42,6 +42,17 @@ public static class Program
         Engine.Load(0);
     }
 
+    static KeyCode[] Keys(string names)
+    {
+        var keys = names?.Split('+');
+        return keys == null || keys.Any(k => !Enum.TryParse<KeyCode>(k, out _)) ? null : keys.Select(Enum.Parse<KeyCode>).ToArray();
+    }
+
+    static void Hold(KeyCode[] keys, bool pressed)
+    {
+        foreach (var k in keys) Engine.SetKey(k, pressed);
+    }
+
     public static string Execute(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -53,17 +64,21 @@ public static class Program
                 Engine.Run(Number(1, 1));
                 return "";
             case "key":
-                var keys = words.Length > 1 ? words[1].Split('+') : new string[0];
-                if (keys.Length == 0 || keys.Any(k => !Enum.TryParse<KeyCode>(k, out _))) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
-                foreach (var k in keys) Engine.SetKey(Enum.Parse<KeyCode>(k), true);
+                var keys = Keys(words.ElementAtOrDefault(1));
+                if (keys == null) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
+                Hold(keys, true);
                 Engine.Frame();
                 Engine.Run(Number(2, 0));
-                foreach (var k in keys) Engine.SetKey(Enum.Parse<KeyCode>(k), false);
+                Hold(keys, false);
                 return "";
             case "click" when words.Length > 1:
                 var button = Engine.FindActive<Button>(words[1]);
+                var held = words.Length > 3 ? Keys(words[3]) : new KeyCode[0];
                 if (button == null) return $"no active button {words[1]}\n";
+                if (held == null) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
+                Hold(held, true);
                 Engine.Click(button, Number(2, 0));
+                Hold(held, false);
                 return "";
             case "rightclick":
                 Engine.SetMouse(1, true);
@@ -94,7 +109,7 @@ public static class Program
             case "show":
                 return words.Length > 1 ? TextView.Describe(words[1]) : TextView.Render();
             default:
-                return "commands: wait S | key KEY[+KEY] [S] | click BUTTON [S] | rightclick | type FIELD TEXT | pointer OBJECT down|drag|up [X Y] | show [OBJECT] | quit\n";
+                return "commands: wait S | key KEY[+KEY] [S] | click BUTTON [S [KEY[+KEY]]] | rightclick | type FIELD TEXT | pointer OBJECT down|drag|up [X Y] | show [OBJECT] | quit\n";
         }
     }
 }

@@ -175,7 +175,10 @@ public class Inventory : MonoBehaviour
                 _clicktimer = 0;
             }
             else if (x != _preSlot)
+            {
                 _preSlot = x;
+                _clicktimer = 0;
+            }
             else if (_clicktimer > 0.5f)
             {
                 _doubleClick = false;
@@ -452,7 +455,7 @@ public class Inventory : MonoBehaviour
                 _mouseSlot.gameObject.transform.GetChild(0).gameObject.SetActive(false);
                 _slots[_preSpritePosition] = _followSpritePosition;
                 string tempS = _mouseSlot.gameObject.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text;
-                _itemNumber[_preSpritePosition] = System.Convert.ToInt32(tempS);
+                _itemNumber[_preSpritePosition] += System.Convert.ToInt32(tempS);
                 _follow = false;
                 UpdateSlots();
                 hi.changeHoldedItem();
