@@ -108,6 +108,7 @@ public static class Build
         var tree = Engine.Prefab(Obj(name));
         tree.Sprite(dents[0], order);
         Obj("Leaves", tree.transform, 0, 5).Sprite(new Sprite("Leaves", 5, 5), order);
+        if (order < 0) return tree; // background trees are scenery
         tree.Add<Rigidbody2D>(r => r.constraints = RigidbodyConstraints2D.FreezeAll);
         tree.Add<BoxCollider2D>(b => b.size = new Vector2(1, 12));
         tree.Add<Objects>(o => { o._dents = dents; o.pa = pa; o.hi = hi; o.i = inv; });

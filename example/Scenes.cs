@@ -152,7 +152,6 @@ static class Scenes
         var torchLight = Light("TorchLight", hand[7].transform, 1, 2);
         var flames = new List<GameObject>();
         for (int i = 1; i <= 3; i++) flames.Add(Obj("Flame" + i, hand[7].transform, 0, 0.3f));
-        var ta = hand[7].Add<TorchAnim>(t => t._anims = flames);
 
         var hotbar = Obj("Hotbar");
         for (int i = 0; i < 8; i++)
@@ -192,7 +191,7 @@ static class Scenes
         var psm = Obj("PauseMenu").Add<PauseMenu>();
         var sm = Sky(player, false, camera.transform, -18, -10, psm, pm, itemsRoot, torchLight.gameObject);
         var lights = new[] { GameObject.Find("SunLight").GetComponent<SunLight>(), GameObject.Find("StarsLight").GetComponent<SunLight>() };
-        ta.sl = lights[0];
+        hand[7].Add<TorchAnim>(t => { t.sl = lights[0]; t._anims = flames; });
         var loaders = new[] { GameObject.Find("LoadManager").GetComponent<LoadManager>(), GameObject.Find("BackGroundLoadManager").GetComponent<LoadManager>() };
         var panel = Obj("PausePanel");
         psm._pauseMenuUI = panel;
