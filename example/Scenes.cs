@@ -1,6 +1,7 @@
 // The game's scenes built in code, as Unity would load them from scene files: 0 the main menu, 2 the game
 // selection, 3 the game. Scene 1 is never loaded by the game's code.
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -109,7 +110,7 @@ static class Scenes
         var ir = Obj("ItemRegistry", null, 0, 0, "ItemRegistry").Add<ItemRegistry>();
         var pa = Character(0, 75, false);
         var player = pa.gameObject;
-        var rb = player.Add<Rigidbody2D>(r => { r.gravityScale = 3; r.constraints = RigidbodyConstraints2D.FreezeRotation; });
+        player.Add<Rigidbody2D>(r => { r.gravityScale = 3; r.constraints = RigidbodyConstraints2D.FreezeRotation; });
         player.Add<BoxCollider2D>(b => b.size = new Vector2(0.8f, 1.8f));
         var camera = Obj("Main Camera", player.transform, 0, 0, "MainCamera");
         camera.Add<Camera>(c => c.orthographicSize = 10);
@@ -137,9 +138,11 @@ static class Scenes
 
         // Held items in the order the code indexes them: [5] the axe, [6] the sword, each with its hitbox.
         var hand = new List<GameObject>();
-        foreach (var sprite in new[] { blocks[0], blocks[1], blocks[2], blocks[3], tools[0], tools[1], tools[2], tools[3] })
+        foreach (var sprite in blocks.Concat(tools))
+        {
             hand.Add(Obj("Held" + sprite.name, player.transform, 0.6f, 0));
-        for (int i = 0; i < hand.Count; i++) hand[i].Sprite(hand[i].name == "HeldTorch" ? tools[3] : i < 4 ? blocks[i] : tools[i - 4], 4);
+            hand[^1].Sprite(sprite, 4);
+        }
         foreach (var (held, tag) in new[] { (hand[5], "Axe"), (hand[6], "Sword") })
         {
             var hitbox = Obj(tag + "Hitbox", held.transform, -0.6f, 0, tag);
