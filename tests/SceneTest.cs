@@ -31,8 +31,8 @@ public abstract class SceneTest : IDisposable
         Assert.Equal(3, Engine.Scene);
     }
 
-    protected static Chunk ChunkAt(int x, int y, string root = "ChunkRoot")
-        => GameObject.FindGameObjectWithTag(root).transform.Cast<Transform>().Select(t => t.GetComponent<Chunk>())
+    protected static Chunk ChunkAt(int x, int y)
+        => GameObject.FindGameObjectWithTag("ChunkRoot").transform.Cast<Transform>().Select(t => t.GetComponent<Chunk>())
             .FirstOrDefault(c => x >= c._position.x && x < c._position.x + 16 && y >= c._position.y && y < c._position.y + 16);
 
     /// <summary>The tile's name at a world cell of the loaded foreground chunks, "" for none.</summary>
