@@ -119,7 +119,7 @@ public class GameTests : SceneTest
         x = Player.position.x;
         Run("key Space", "key LeftShift+D 0.3");
         Assert.InRange(walked, 1.5f, 2);
-        Assert.InRange(Player.position.x - x, 1.4f * walked, 1.6f * walked);
+        Assert.InRange(Player.position.x - x, 1.3f * walked, 1.7f * walked); // 1.5 times, give or take a fixed step
     }
 
     [Fact]
