@@ -29,18 +29,21 @@ public class GameSelectionTests : SceneTest
     }
 
     [Fact]
-    public void AnEmptyNameStaysNewGameAndPlayingItTurnsThePlaceholderRedForAMoment()
+    public void AGameCreatedInSlotTwoGetsItsOwnSettingsAndAnEmptyNameStaysNewGame()
     {
-        Run("click Start", "click Create", "type NameField Alice", "click Save", "click Slot2", "click Create", "click Save");
-        Assert.Equal("New Game", Labels()[1]);
+        Run("click Start", "click Create", "type NameField Alice", "click Save", "click Slot2", "click Create", "type NameField Bob", "click Save");
+        Assert.Equal(new Vector3(1200, 0, 0), Get<Transform>("Settings").localPosition);
 
-        Run("click Play");
+        Run("click Delete");
 
-        Assert.Equal(2, Engine.Scene);
-        var placeholder = Get<Load>("Load")._placeHolder;
-        Assert.Equal(new Color(1, 0, 0), placeholder.color);
-        Run("wait 0.3");
-        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), placeholder.color);
+        Assert.Equal(new[] { "Alice", "New Game", "New Game" }, Labels());
+        Assert.Equal(new[] { "Alice", "New Game", "New Game" }, SaveSystem.LoadGameSelection(1)._gameTexts);
+
+        Run("click Slot3", "click Create", "click Save");
+
+        Assert.Equal("New Game", Labels()[2]);
+        Assert.True(Shown("Create") && !Shown("Settings"));
+        Assert.Equal(new Vector3(1500, -300, -10), Get<Transform>("Create").localPosition);
     }
 
     [Fact]

@@ -61,10 +61,10 @@ public class SaveSettings : MonoBehaviour
 
     public void openSettings(int i)
     {
+        _settings = i;
         if(l._gameTexts[i-1] != "New Game")
         {
             _buttons.SetActive(true);
-            _settings = i;
             _createButton.SetActive(false);
             _saveMenu.SetActive(true);
             
