@@ -30,6 +30,10 @@ public class InventoryTests : SceneTest
     public void ADoubleClickDropsOneItemAtThePlayerThatComesBackAfterHalfASecondAndTheLastEmptiesTheSlot()
     {
         Play();
+        Run("click Slot2", "wait 1", "click Slot2", "wait 2", "click Slot2", "wait 0.3", "click Slot2");
+        Assert.Equal("Stone 4", Slot(2));
+        Assert.Empty(Items());
+
         Run("click Slot8", "wait 1", "click Slot2", "click Slot2");
 
         Assert.Equal("Stone 3", Slot(2));

@@ -181,7 +181,6 @@ public class Inventory : MonoBehaviour
             }
             else if (_clicktimer > 0.5f)
             {
-                _doubleClick = false;
                 _clicktimer = 0;
             }
         }
