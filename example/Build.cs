@@ -126,8 +126,8 @@ public static class Build
             s._sun = sun;
             s._player = player;
             s._speed = menu ? 0.2f : 0.05f;
-            s._width = menu ? 25 : 40;
-            s._height = menu ? 15 : 60;
+            s._width = menu ? 15 : 40;
+            s._height = menu ? 5 : 60;
             s._mainScene = menu;
         });
         var stars = Obj("Stars", starsParent, starsX, starsY);

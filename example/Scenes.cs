@@ -207,7 +207,7 @@ static class Scenes
         Btn("Sword", null, "Sword", pa.SwordAnim);
 
         var enemy = Engine.Prefab(Obj("Enemy"));
-        enemy.Sprite(new Sprite("Zombie", 0.8f, 1.8f), 3);
+        enemy.Sprite(new Sprite("Zombie", 0.8f, 1.8f), 3).color = new Color(0, 0.6f, 0);
         enemy.Add<Rigidbody2D>(r => { r.gravityScale = 3; r.constraints = RigidbodyConstraints2D.FreezeRotation; });
         enemy.Add<BoxCollider2D>(b => b.size = new Vector2(0.8f, 1.8f));
         enemy.Add<EnemyScript>(e =>

@@ -148,12 +148,17 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        // World position is the parent's plus the local one (rotation and scale are not applied).
+        // World position is the parent's plus the local one scaled by the parent's world scale (rotation is not applied).
         public Vector3 position
         {
-            get => parentT is null ? localPosition : parentT.position + localPosition;
-            set => localPosition = parentT is null ? value : value - parentT.position;
+            get => parentT is null ? localPosition : parentT.position + Scaled(localPosition, parentT.worldScale, false);
+            set => localPosition = parentT is null ? value : Scaled(value - parentT.position, parentT.worldScale, true);
         }
+
+        internal Vector3 worldScale => parentT is null ? localScale : Scaled(localScale, parentT.worldScale, false);
+
+        static Vector3 Scaled(Vector3 v, Vector3 s, bool divide)
+            => divide ? new Vector3(v.x / s.x, v.y / s.y, v.z / s.z) : new Vector3(v.x * s.x, v.y * s.y, v.z * s.z);
 
         public void SetParent(Transform newParent)
         {

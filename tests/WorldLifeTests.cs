@@ -101,10 +101,10 @@ public class WorldLifeTests : SceneTest
         Assert.NotNull(near);
         var enemy = near.GetComponent<SpriteRenderer>();
 
-        Run("click Slot7", "click Sword", "wait 0.3");
-        Assert.Equal(1, enemy.color.r);
-        Run("wait 0.4");
-        Assert.Equal(0, enemy.color.r);
+        Run("click Slot7", "click Sword", "wait 0.45");
+        Assert.Equal(new Color(1, 0.6f, 0), enemy.color);
+        Run("wait 0.3");
+        Assert.Equal(new Color(0, 0.6f, 0), enemy.color);
         Run("click Sword", "wait 0.6", "click Sword", "wait 0.6");
         Assert.True(enemy);
         Run("click Sword", "wait 0.6");
