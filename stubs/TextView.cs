@@ -52,10 +52,10 @@ namespace UnityEngine
                     var p = go.transform.position;
                     int ox = (int)MathF.Floor(p.x), oy = (int)MathF.Floor(p.y);
                     // A mirrored map (under the flipped player) lays its cells the other way.
-                    bool fx = go.transform.worldScale.x < 0, fy = go.transform.worldScale.y < 0;
+                    bool fx = go.transform.worldScale.x < 0;
                     drawn.Add((order, drawn.Count, () =>
                     {
-                        foreach (var t in map.tiles) Put(fx ? ox - t.Key.x - 1 : ox + t.Key.x, fy ? oy - t.Key.y - 1 : oy + t.Key.y, t.Value.name, order);
+                        foreach (var t in map.tiles) Put(fx ? ox - t.Key.x - 1 : ox + t.Key.x, oy + t.Key.y, t.Value.name, order);
                     }));
                 }
                 if (go.GetComponent<SpriteRenderer>() is SpriteRenderer sr && sr.sprite != null)
