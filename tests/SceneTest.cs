@@ -6,7 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the program as the README does, on a fresh data folder; fails when a script threw.</summary>
+/// <summary>Starts the program as the README does, on a fresh data folder, with the random generator at seed 1 so each test
+/// plays the same world and spawns; fails when a script threw.</summary>
 public abstract class SceneTest : IDisposable
 {
     protected readonly string Data = Directory.CreateTempSubdirectory("sandbox").FullName;
@@ -17,6 +18,7 @@ public abstract class SceneTest : IDisposable
     {
         Engine.Exceptions = 0;
         Load._newGame = 0;
+        UnityEngine.Random.InitState(1);
         Program.Start(Data, mobile);
     }
 
