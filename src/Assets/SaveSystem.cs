@@ -1,5 +1,8 @@
 using UnityEngine;
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public static class SaveSystem
@@ -23,7 +26,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             MapData data = formatter.Deserialize(stream) as MapData;
             stream.Close();
@@ -54,7 +58,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             MapData data = formatter.Deserialize(stream) as MapData;
             stream.Close();
@@ -85,7 +90,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             MapData data = formatter.Deserialize(stream) as MapData;
             stream.Close();
@@ -116,7 +122,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
@@ -147,7 +154,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             GameSelectionData data = formatter.Deserialize(stream) as GameSelectionData;
             stream.Close();
@@ -178,7 +186,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             SunData data = formatter.Deserialize(stream) as SunData;
             stream.Close();
@@ -209,7 +218,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             InventoryData data = formatter.Deserialize(stream) as InventoryData;
             stream.Close();
@@ -240,7 +250,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerLookData data = formatter.Deserialize(stream) as PlayerLookData;
             stream.Close();
@@ -271,7 +282,8 @@ public static class SaveSystem
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            formatter.Binder = new SaveDataBinder();
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             SunData data = formatter.Deserialize(stream) as SunData;
             stream.Close();
@@ -283,5 +295,17 @@ public static class SaveSystem
             Debug.Log("Save file not found" + path);
             return null;
         }
+    }
+}
+
+// Binds only the save data classes and their lists, so a changed save file can make no other type.
+class SaveDataBinder : SerializationBinder
+{
+    static readonly Type[] _saveTypes = { typeof(MapData), typeof(PlayerData), typeof(GameSelectionData), typeof(SunData), typeof(InventoryData), typeof(PlayerLookData), typeof(List<int>), typeof(List<float>), typeof(List<string>) };
+
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        Type type = Array.Find(_saveTypes, t => t.FullName.Split(',')[0] == typeName.Split(',')[0]);
+        return type ?? throw new SerializationException("Not save data: " + typeName);
     }
 }
