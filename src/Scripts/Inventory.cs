@@ -316,7 +316,7 @@ public class Inventory : MonoBehaviour
     public Sprite ItemsSprite(string x)
     {
         char type = x[0];
-        int num = x[1] - '0';
+        int num = int.Parse(x.Substring(1));
 
         switch (type)
         {
@@ -388,7 +388,7 @@ public class Inventory : MonoBehaviour
             _itemNumber[x] -= 1;
             string temp = _slots[x];
             char Class = temp[0];
-            char pos = temp[1];
+            string pos = temp.Substring(1);
             Drop(Class, pos);
             UpdateSlots();
             hi.changeHoldedItem();
@@ -402,7 +402,7 @@ public class Inventory : MonoBehaviour
         {
             string temp = _followSpritePosition;
             char Class = temp[0];
-            char pos = temp[1];
+            string pos = temp.Substring(1);
             Drop(Class, pos);
         }
 
@@ -417,9 +417,9 @@ public class Inventory : MonoBehaviour
         hi.changeHoldedItem();
     }
 
-    void Drop(char Class, char pos)
+    void Drop(char Class, string pos)
     {
-        int Pos = pos - '0';
+        int Pos = int.Parse(pos);
         switch (Class)
         {
             case '1':

@@ -240,7 +240,7 @@ public class Chunk : MonoBehaviour
 
 
                 int type = int.Parse(loads[0].ToString());
-                int id = int.Parse(loads[1].ToString());
+                int id = int.Parse(loads.Substring(1));
 
                 _itemsToSave.Add(child.position.x);
                 _itemsToSave.Add(child.position.y);

@@ -21,7 +21,7 @@ public class HoldingItem : MonoBehaviour
         clearItems();
 
         char ID = i._currentItem[0];
-        int place = System.Convert.ToInt32((new string(i._currentItem[1], 1)));
+        int place = System.Convert.ToInt32(i._currentItem.Substring(1));
 
         for(int i = 0; i < _holdingItems.Count; i++)
         {
