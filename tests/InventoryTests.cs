@@ -95,6 +95,9 @@ public class InventoryTests : SceneTest
         Assert.Equal("Wood 8", Slot(4));
         Run("rightclick");
         Assert.Equal(new[] { "Coal", "Coal", "Coal" }, Items());
+
+        Run("wait 0.3", "click Slot2 1 LeftControl", "wait 0.3", "click Slot4", "rightclick");
+        Assert.Equal("Stone 2", Slot(2)); // dropping the swapped stack leaves the split slot's half
     }
 
     [Fact]

@@ -410,7 +410,7 @@ public class Inventory : MonoBehaviour
         _mouseSlot.GetComponent<Image>().sprite = ItemsSprite(_nothing);
         _mouseSlot.gameObject.transform.GetChild(0).gameObject.SetActive(false);
         _mouseSlot.gameObject.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = "0";
-        _itemNumber[_preSpritePosition] = 0;
+        _preItemNumber = 0;
         _followSpritePosition = _nothing;
         _currentItem = _nothing;
         UpdateSlots();
