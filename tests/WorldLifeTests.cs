@@ -109,6 +109,8 @@ public class WorldLifeTests : SceneTest
         Assert.True(enemy);
         Run("click Sword", "wait 0.6");
         Assert.False(enemy);
+        Run("wait 8");
+        Assert.All(enemies.Cast<Transform>(), e => Assert.InRange(Engine.Running(e.GetComponent<EnemyScript>()), 1, 2)); // its speed and one idle
 
         Run("key T 0.3", "wait 6");
         Assert.Equal(0, enemies.childCount);

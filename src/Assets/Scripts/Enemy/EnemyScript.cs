@@ -157,11 +157,11 @@ public class EnemyScript : MonoBehaviour
             walk(0);
         }
 
+        _canIdle = true;
+
         if (_nearPlayer == false)
         {
             StartCoroutine(Idle());
         }
-
-        _canIdle = true;
     }
 }
