@@ -40,7 +40,14 @@ public class WorldLifeTests : SceneTest
 
         Run("key T 0.45");
         Assert.InRange(sm._timeCounter, 2.8f, 3.1f);
-        Run("wait 8");
+        float dusk = Intensity("GlobalLight");
+        Run("wait 1");
+        float fading = dusk - Intensity("GlobalLight");
+        Application.targetFrameRate = 30; // the light fades by the second, not by the frame
+        Run("wait 1");
+        Application.targetFrameRate = 60;
+        Assert.InRange(dusk - fading - Intensity("GlobalLight"), fading * 0.9f, fading * 1.1f);
+        Run("wait 6");
         Assert.True(Intensity("GlobalLight") < 0.4f && StarsShown);
         Assert.True(TorchRadius > 15 && torch.pointLightOuterRadius > 15);
 

@@ -95,6 +95,7 @@ public class SunLight : MonoBehaviour
         
         Light2D l = _light.GetComponent<Light2D>();
         _sunLight = l.intensity;
+        float frames = Time.deltaTime * 60; // the steps below are per frame at FPS's 60 frames a second
         if(_stars == false)
         {
             UpdateTorchLights(_torchLight);
@@ -104,19 +105,19 @@ public class SunLight : MonoBehaviour
                 {
                     if(l.intensity > 0.2)
                     {
-                        l.intensity -= sm._speed/darkLightIntensity;
+                        l.intensity -= sm._speed/darkLightIntensity * frames;
                     }
                     if(!_mainMenu && _torchLight < 20f)
                     {
-                        _torchLight += _addLight;
+                        _torchLight += _addLight * frames;
                     }
                 }
                 else if (l.intensity < 1 && !_paused)
                 {
-                    l.intensity += sm._speed/darkLightIntensity;
+                    l.intensity += sm._speed/darkLightIntensity * frames;
                     if(!_mainMenu && _torchLight > 2.0f)
                     {
-                        _torchLight -= _addLight;
+                        _torchLight -= _addLight * frames;
                     }
                 }
                 if(SunPos.y > (sm._height/2)-(sm._height/10))
@@ -141,12 +142,12 @@ public class SunLight : MonoBehaviour
                     _foreGround3.gameObject.SetActive(true);
                     if (l.intensity < 1.5f)
                     {
-                        l.intensity += (sm._speed*1.5f)/darkLightIntensity;
+                        l.intensity += (sm._speed*1.5f)/darkLightIntensity * frames;
                     }
                 }
                 else if(SunPos.x - _player.transform.position.x >= 0 && !_paused)
                 {
-                    l.intensity -= (sm._speed*1.5f)/darkLightIntensity;
+                    l.intensity -= (sm._speed*1.5f)/darkLightIntensity * frames;
                     if (l.intensity < _startLightIntensity)
                     {
                         _foreGround1.gameObject.SetActive(false);
