@@ -13,6 +13,8 @@ public class PlayerEditorTests : SceneTest
     {
         Run("click EditLook", "click Head", "click Head0", "type ColorField #FF0000", "wait 0.05");
         Assert.Equal(Red, Part("Head"));
+        Run("type ColorField #0", "wait 0.05");
+        Assert.Equal(Red, Part("Head")); // a colour half typed changes nothing
 
         Run("click SaveLook", "click Close");
         Assert.Equal("FF0000", SaveSystem.LoadPlayerLook(4)._colors[0]);

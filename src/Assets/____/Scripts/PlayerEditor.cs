@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,6 +84,11 @@ public class PlayerEditor : MonoBehaviour
     {
         if (_playMenu || _mainMenu)
         {
+            string color = _colorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text;
+            if (color.Length < 7 || !int.TryParse(color.Substring(1, 6), NumberStyles.AllowHexSpecifier, null, out _))
+            {
+                return; // until the field holds a whole #RRGGBB the parts keep their colours
+            }
             UpdateColor();
         }
 
