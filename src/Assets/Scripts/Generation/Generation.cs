@@ -54,8 +54,6 @@ public class Generation : MonoBehaviour
         }
 
 
-        _perlinOffset = new Vector2(Random.Range(0f, _perlinOffsetMax), Random.Range(0f, _perlinOffsetMax));
-
         ti = GameObject.FindGameObjectWithTag("TileInfo").GetComponent<TileInformation>();
 
         _newGame = Load._newGame;
@@ -70,6 +68,9 @@ public class Generation : MonoBehaviour
 
             save();
         }
+
+        System.Random noise = new System.Random(seed); // the saved seed gives the same caves and ores
+        _perlinOffset = new Vector2((float)noise.NextDouble() * _perlinOffsetMax, (float)noise.NextDouble() * _perlinOffsetMax);
     }
 
     private void save()
