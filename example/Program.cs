@@ -26,7 +26,8 @@ public static class Program
         {
             if (Console.IsInputRedirected) Console.WriteLine("> " + line);
             if (line.Trim() == "quit") break;
-            Console.Write(Execute(line));
+            try { Console.Write(Execute(line)); }
+            catch (FormatException e) { Console.WriteLine(e.Message); } // a number that isn't one: nothing was run
         }
         return 0;
     }
@@ -66,9 +67,10 @@ public static class Program
             case "key":
                 var keys = Keys(words.ElementAtOrDefault(1));
                 if (keys == null) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
+                float seconds = Number(2, 0);
                 Hold(keys, true);
                 Engine.Frame();
-                Engine.Run(Number(2, 0));
+                Engine.Run(seconds);
                 Hold(keys, false);
                 return "";
             case "click" when words.Length > 1:
@@ -76,8 +78,9 @@ public static class Program
                 var held = words.Length > 3 ? Keys(words[3]) : new KeyCode[0];
                 if (button == null) return $"no active button {words[1]}\n";
                 if (held == null) return $"keys are: {string.Join(", ", Enum.GetNames<KeyCode>())}\n";
+                float heldFor = Number(2, 0);
                 Hold(held, true);
-                Engine.Click(button, Number(2, 0));
+                Engine.Click(button, heldFor);
                 Hold(held, false);
                 return "";
             case "rightclick":

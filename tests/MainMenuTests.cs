@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Tilemaps;
@@ -16,5 +18,14 @@ public class MainMenuTests : SceneTest
             Assert.NotEmpty(chunks);
             Assert.Contains(chunks, c => c.GetComponentInChildren<Tilemap>().GetTile(new Vector3Int(0, 0, 0)) != null);
         }
+
+        var output = new StringWriter();
+        Console.SetIn(new StringReader("key D x\nclick Start\n"));
+        Console.SetOut(output);
+        Program.Main(new[] { "--data", Data });
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("'x'", output.ToString()); // a number that isn't one is told, nothing is held, the next command runs
+        Assert.False(Input.GetKey(KeyCode.D));
+        Assert.Equal(2, Engine.Scene);
     }
 }
