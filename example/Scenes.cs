@@ -86,7 +86,7 @@ static class Scenes
         load.Back = back;
         load._mainText = title;
         load._placeHolder = (TMP_Text)field.placeholder;
-        load._userInputText = Text("Text", field.transform, "");
+        load._userInputText = field.textComponent = Text("Text", field.transform, "");
         load._playerButton = pe._playersButton;
         load._createButton = create.gameObject;
         load._gamesRoot = games;

@@ -65,7 +65,9 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        public string text = "";
+        string _text = "";
+        public string text { get => _text; set { _text = value; if (textComponent != null) textComponent.text = value; } }
+        public TMP_Text textComponent;
         public Graphic placeholder;
         internal override string Describe() => $"\"{text}\"";
     }

@@ -53,7 +53,9 @@ public class GameSelectionTests : SceneTest
         Assert.Equal("Alice", ((TMP_Text)Get<TMP_InputField>("NameField").placeholder).text);
         Assert.True(Shown("Check") && !Shown("Save") && !Shown("PlayMenuButtons"));
 
-        Run("type NameField Carol", "click Check");
+        Run("type NameField Carol");
+        Assert.Equal("Carol", Get<TMP_InputField>("NameField").textComponent.text);
+        Run("click Check");
 
         Assert.Equal("Carol", Labels()[0]);
         Assert.Equal("Carol", SaveSystem.LoadGameSelection(1)._gameTexts[0]);
