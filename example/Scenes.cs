@@ -216,8 +216,8 @@ static class Scenes
             e._groundCheck = Obj("GroundCheck", enemy.transform, 0, -0.95f).transform;
             e._wallCheck = Obj("WallCheck", enemy.transform, 0, 0.2f).transform;
             e._whatIsGround = 1 << GroundLayer;
-            e._whatIs_player = 1 << PlayerLayer;
-            e._checkRadiusGround = 0.2f; e._checkRadiusWall = 0.6f; e._checkRadius_player = 10;
+            e._whatIsPlayer = 1 << PlayerLayer;
+            e._checkRadiusGround = 0.2f; e._checkRadiusWall = 0.6f; e._checkRadiusPlayer = 10;
             e._jumpForce = 12;
         });
         Obj("EnemySpawning").Add<EnemySpawning>(e => { e.g = g; e._enemy = enemy; e._sun = sm._sun; e._enemyRoot = Obj("Enemies"); });

@@ -7,10 +7,10 @@ public class EnemyScript : MonoBehaviour
     public Transform _groundCheck;
     public Transform _wallCheck;
     public LayerMask _whatIsGround;
-    public LayerMask _whatIs_player;
+    public LayerMask _whatIsPlayer;
     public float _checkRadiusGround;
     public float _checkRadiusWall;
-    public float _checkRadius_player;
+    public float _checkRadiusPlayer;
     public float _jumpForce;
 
     private Vector3 _pos;
@@ -42,7 +42,7 @@ public class EnemyScript : MonoBehaviour
     {
         _isGrounded = Physics2D.OverlapCircle(_groundCheck.position, _checkRadiusGround, _whatIsGround);
         _isAtWall = Physics2D.OverlapCircle(_wallCheck.position, _checkRadiusWall, _whatIsGround);
-        _nearPlayer = Physics2D.OverlapCircle(_groundCheck.position, _checkRadius_player, _whatIs_player);
+        _nearPlayer = Physics2D.OverlapCircle(_groundCheck.position, _checkRadiusPlayer, _whatIsPlayer);
 
         _rb.velocity = new Vector2(_moveInput * _speed, _rb.velocity.y);
     }

@@ -58,7 +58,7 @@ public class Chunk : MonoBehaviour
         _newGame = Load._newGame;
         _canSave = true;
 
-        Set_position();
+        SetPosition();
 
         if (File.Exists(Application.persistentDataPath + "/MapData" + _newGame + "/" + SaveSystem._mapPath + "." + _saveName + _backGroundRoot) && g._mainScene == false)
         {
@@ -79,7 +79,7 @@ public class Chunk : MonoBehaviour
         
     }
 
-    private void Set_position()
+    private void SetPosition()
     {
         Vector2 size = GetComponent<BoxCollider2D>().size;
         size.x = _size;
