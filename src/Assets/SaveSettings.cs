@@ -112,17 +112,17 @@ public class SaveSettings : MonoBehaviour
         _saveButton.SetActive(false);
         _back.gameObject.SetActive(false);
         _settingsMenu = 1;
-        StartCoroutine(ExampleCoroutine1());
+        StartCoroutine(ResetSettingsMenu());
     }
 
     public void openSettings2()
     {
         _settingsMenu = 1;
         _createButton.SetActive(true);
-        StartCoroutine(ExampleCoroutine1());
+        StartCoroutine(ResetSettingsMenu());
     }
 
-    IEnumerator ExampleCoroutine1()
+    IEnumerator ResetSettingsMenu()
     {
         yield return new WaitForSeconds(.1f);
         _settingsMenu = 0;

@@ -80,7 +80,7 @@ public class LoadManager : MonoBehaviour
         SaveSystem.SaveCameraStartPos(this,_newGame);
     }
 
-    private void Manager()
+    private void ListChunks()
     {
         _chunks = new System.Collections.Generic.List<Vector3>();
 
@@ -114,7 +114,7 @@ public class LoadManager : MonoBehaviour
     
     private void LoadChunk()
     {
-        Manager();
+        ListChunks();
 
         for(int i = 0; i < _size; i++)
         {

@@ -149,11 +149,11 @@ public class Chunk : MonoBehaviour
         {
             GameObject _tree = tree.gameObject;
 
-            Vector3 _position = _tree.transform.position;
+            Vector3 position = _tree.transform.position;
             Color color = _tree.GetComponent<SpriteRenderer>().color;
 
-            float x = _position.x;
-            float y = _position.y;
+            float x = position.x;
+            float y = position.y;
             float blue = color.b;
 
             int background = 0;
