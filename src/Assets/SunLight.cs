@@ -122,7 +122,6 @@ public class SunLight : MonoBehaviour
                 }
                 if(SunPos.y > (sm._height/2)-(sm._height/10))
                 {
-                    l = _light.GetComponent<Light2D>();
                     l.intensity = _startLightIntensity;
                     if(!_mainMenu)
                     {
@@ -197,7 +196,6 @@ public class SunLight : MonoBehaviour
 
         _torchLight = data._torchLight;
         _light.GetComponent<Light2D>().intensity = data._sunLight;
-        _torchLight = data._torchLight;
     }
 
     public void SaveLight()

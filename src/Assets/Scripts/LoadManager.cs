@@ -140,14 +140,9 @@ public class LoadManager : MonoBehaviour
             }
         }
 
-        int top = _topBorder;
-        int bot = _botBorder;
-        int horspawn = _rightBorder;
-        int spawn = _leftBorder;
-
-        for (int i = spawn; i < horspawn; i += _size)
+        for (int i = _leftBorder; i < _rightBorder; i += _size)
         {
-            for (int j = bot; j < top; j += _size)
+            for (int j = _botBorder; j < _topBorder; j += _size)
             {
                 _exists = false;
 

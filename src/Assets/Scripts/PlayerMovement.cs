@@ -51,7 +51,6 @@ public class PlayerMovement : MonoBehaviour
                     _moveButtons[i].SetActive(false);
                 }
             }
-            _newGame = 0;
             _facingRight = true;
             _newGame = Load._newGame;
             _jumpCount = _jumpCountValue;

@@ -147,10 +147,8 @@ public class Chunk : MonoBehaviour
         _treesToSave = new List<float>();
         foreach (Transform tree in _treeRoot.transform)
         {
-            GameObject _tree = tree.gameObject;
-
-            Vector3 position = _tree.transform.position;
-            Color color = _tree.GetComponent<SpriteRenderer>().color;
+            Vector3 position = tree.position;
+            Color color = tree.GetComponent<SpriteRenderer>().color;
 
             float x = position.x;
             float y = position.y;
@@ -292,7 +290,7 @@ public class Chunk : MonoBehaviour
     {
         _canSave = false;
 
-        MapData mapData = SaveSystem.LoadMap(_saveName + _backGroundRoot, _newGame); ;
+        MapData mapData = SaveSystem.LoadMap(_saveName + _backGroundRoot, _newGame);
         _treesToSave = mapData._treesToSave;
 
         //blue

@@ -127,15 +127,12 @@ public class Generation : MonoBehaviour
 
     public int GetMapHeight(int x)
     {
-        int y = Mathf.RoundToInt(_mapHeightValue * Mathf.PerlinNoise(x / _mapSmoothness, seed)) + _mapExtraHeight;
-        return y;
+        return Mathf.RoundToInt(_mapHeightValue * Mathf.PerlinNoise(x / _mapSmoothness, seed)) + _mapExtraHeight;
     }
 
     public int GetStoneHeight(int x)
     {
-        int y = Mathf.RoundToInt(_stoneHeightValue * Mathf.PerlinNoise(x / _stoneSmoothness, seed)) + _stoneExtraHeight;
-        
-        return y;
+        return Mathf.RoundToInt(_stoneHeightValue * Mathf.PerlinNoise(x / _stoneSmoothness, seed)) + _stoneExtraHeight;
     }
 
     public IEnumerator Generate(Chunk chunk)
@@ -146,16 +143,13 @@ public class Generation : MonoBehaviour
         _mapHeights = new List<int>();
         for (int i = _x; i < _x + _size; i++)
         {
-            int y_ = GetMapHeight(i);
-            _mapHeights.Add(y_);
+            _mapHeights.Add(GetMapHeight(i));
         }
 
         _stoneHeights = new List<int>();
         for (int i = _x; i < _x + _size; i++)
         {
-            int y_ = GetStoneHeight(i);
-
-            _stoneHeights.Add(y_);
+            _stoneHeights.Add(GetStoneHeight(i));
         }
 
         for (int x = _x; x <= _size + _x - 1; x++)
