@@ -42,7 +42,6 @@ public class Inventory : MonoBehaviour
     void Start()
     {
         _nothing = "30";
-        _newGame = 0;
         _newGame = Load._newGame;
         _preSlot = -1;
 
@@ -92,32 +91,28 @@ public class Inventory : MonoBehaviour
 
     string GetCurrentItem()
     {
-        string Temp = "30";
         for (int i = 0; i < ir._blocks.Length; i++)
         {
             if (ir._blocks[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(_slots[_currentPosition]))
             {
-                Temp = "1" + i;
-                return Temp;
+                return "1" + i;
             }
         }
         for (int i = 0; i < ir._tools.Length; i++)
         {
             if (ir._tools[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(_slots[_currentPosition]))
             {
-                Temp = "2" + i;
-                return Temp;
+                return "2" + i;
             }
         }
         for (int i = 0; i < ir._items.Length; i++)
         {
             if (ir._items[i].GetComponent<SpriteRenderer>().sprite == ItemsSprite(_slots[_currentPosition]))
             {
-                Temp = "3" + i;
-                return Temp;
+                return "3" + i;
             }
         }
-        return Temp;
+        return _nothing;
     }
 
     public void UpdateSlots()
@@ -278,7 +273,7 @@ public class Inventory : MonoBehaviour
                 _followSpritePosition = _slots[x];
                 _preSpritePosition = x;
 
-                int tempTwo = System.Convert.ToInt32(_itemNumber[x] / 2);
+                int tempTwo = _itemNumber[x] / 2;
                 _preItemNumber = tempTwo;
                 _follow = true;
                 if (_preItemNumber < 1)
