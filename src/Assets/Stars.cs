@@ -25,7 +25,7 @@ public class Stars : MonoBehaviour
         Generation();
     }
 
-    private void Generation() //Generation
+    private void Generation()
     {
         for (int x = 0; x <= _width; x++)
         {

@@ -9,20 +9,20 @@ public class Generation : MonoBehaviour
 
     public int seed;
 
-    [HeaderAttribute("Map Height")]
+    [Header("Map Height")]
     [Range (0,100)] public float _mapHeightValue;
     [Range(0, 100)] public float _mapSmoothness;
     public int _mapExtraHeight;
 
-    [HeaderAttribute("Stone Height")]
+    [Header("Stone Height")]
     [Range(0, 100)] public float _stoneHeightValue;
     [Range(0, 100)] public float _stoneSmoothness;
     public int _stoneExtraHeight;
 
-    [HeaderAttribute("Trees")]
+    [Header("Trees")]
     public GameObject[] _trees;
 
-    [HeaderAttribute("Other")]
+    [Header("Other")]
     public int _size;
     public bool _mainScene;
 
